@@ -1,0 +1,59 @@
+using UnityEngine;
+using System;
+using System.Xml.Serialization;
+
+namespace Quantized.Game.SaveDatas.SavePoint.Xml
+{
+	/// <summary>
+	/// One player's equipment at a checkpoint. guyName and guyId together pick which Guy it
+	/// restores. The empty constructor is for XmlSerializer.
+	/// </summary>
+	[Serializable]
+	public class DataGuyProperty
+	{
+		// Guys property
+		// Gun
+		[XmlElement]
+		public string gunA;
+		[XmlElement]
+		public string gunB;
+		[XmlElement]
+		public string gunBig;
+		// Eq
+		[XmlElement]
+		public bool isJet;
+		[XmlElement]
+		public bool isHelmet;
+		[XmlElement]
+		public bool isShoes;
+		[XmlElement]
+		public int jetCount;
+		[XmlElement]
+		public Vector2 jetBoxPos;
+		// Guys name
+		[XmlElement]
+		public string guyName;
+		[XmlElement]
+		public int guyId;
+
+		public DataGuyProperty (string gA, string gB, string gBig, bool iJ, bool iH, bool iS, int jCount, Vector2 jBoxPos, string guyName, int guyId)
+		{
+			
+			
+			this.gunA = gA;
+			this.gunB = gB;
+			this.gunBig = gBig;
+			this.isJet = iJ;
+			this.isHelmet = iH;
+			this.isShoes = iS;
+			this.jetCount = jCount;
+			this.jetBoxPos = jBoxPos;
+			this.guyName = guyName;
+			this.guyId = guyId;
+		}
+
+		public DataGuyProperty ()
+		{
+		}
+	}
+}

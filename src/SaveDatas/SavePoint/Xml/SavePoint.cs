@@ -1,0 +1,71 @@
+using System.Xml.Serialization;
+using System.Collections.Generic;
+using Quantized.Game.Camera;
+using UnityEngine;
+
+namespace Quantized.Game.SaveDatas.SavePoint.Xml
+{
+	[XmlRoot("savePoint")]
+	public class SavePoint
+	{
+		[XmlElement]
+		public int coinsCollected;
+		[XmlElement]
+		public string levelName;
+		[XmlElement]
+		public int grenadeCurrentThrow;
+		[XmlElement]
+		public Vector2 toPosition;
+		[XmlElement]
+		public Vector2 cameraToPosition;
+		[XmlElement]
+		public string teleportName;
+		[XmlElement]
+		public string moveLimitZone;
+		/// <summary>
+		/// Each list is written as repeated elements named after its field, with no wrapper.
+		/// </summary>
+		[XmlElement]
+		public List<BgMove.Datas> allBgMove;
+		[XmlElement]
+		public List<DataGuyProperty> guyData;
+		[XmlElement]
+		public List<string> currentWeaponsCollected;
+		[XmlElement]
+		public List<BlueCollections> currentBlueprintCollected;
+
+		/// <summary>
+		/// Relative to Utils.streamAssets; the leading slash is needed because the paths are
+		/// concatenated.
+		/// </summary>
+		private static readonly string DATA_MAP = "/Data/spd.xml";
+
+		/// <summary>
+		/// Writes a new SavePoint whose lists are the same instances as this one's.
+		/// </summary>
+		public void SaveToXml ()
+		{
+			SaveCode<SavePoint> saveXml = new SaveCode<SavePoint> (DATA_MAP);
+
+			saveXml.document = new SavePoint ();
+			saveXml.document.coinsCollected = coinsCollected;
+			saveXml.document.levelName = levelName;
+			saveXml.document.grenadeCurrentThrow = grenadeCurrentThrow;
+			saveXml.document.toPosition = toPosition;
+			saveXml.document.cameraToPosition = cameraToPosition;
+			saveXml.document.teleportName = teleportName;
+			saveXml.document.moveLimitZone = moveLimitZone;
+			saveXml.document.allBgMove = allBgMove;
+			saveXml.document.guyData = guyData;
+			saveXml.document.currentWeaponsCollected = currentWeaponsCollected;
+			saveXml.document.currentBlueprintCollected = currentBlueprintCollected;
+
+			saveXml.Save ();
+		}
+
+		public void LoadFromXml()
+		{		
+
+		}
+	}
+}

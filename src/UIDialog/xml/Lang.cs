@@ -1,0 +1,9 @@
+using UnityEngine;
+using System.Xml.Serialization;
+
+namespace Quantized.Game.UIDialog.xml {
+        public class Lang {
+                [XmlAttribute ("language")]public SystemLanguage? lang;
+                [XmlText] public string txt;
+        }
+}
