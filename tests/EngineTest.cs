@@ -8,24 +8,12 @@ using Xunit;
 /// <summary>Each test starts with an empty engine and a fresh copy of the game's data folder.</summary>
 public abstract class EngineTest : IDisposable
 {
-	protected readonly string dataPath = Path.Combine (Path.GetTempPath (), "game-test-" + Guid.NewGuid ().ToString ("N"));
+	protected readonly string dataPath;
 
 	protected EngineTest ()
 	{
 		Engine.Reset ();
-		Copy (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Data"), dataPath);
-		Application.dataPath = dataPath;
-	}
-
-	static void Copy (string from, string to)
-	{
-		Directory.CreateDirectory (to);
-		if (!Directory.Exists (from))
-			return;
-		foreach (var file in Directory.GetFiles (from))
-			File.Copy (file, Path.Combine (to, Path.GetFileName (file)));
-		foreach (var dir in Directory.GetDirectories (from))
-			Copy (dir, Path.Combine (to, Path.GetFileName (dir)));
+		dataPath = Engine.CopyData (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Data"));
 	}
 
 	public void Dispose ()

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 
@@ -43,6 +44,25 @@ namespace UnityEngine
 			Application.loadedLevelName = string.Empty;
 			Application.loadedLevel = 0;
 			Application.systemLanguage = SystemLanguage.English;
+		}
+
+		/// <summary>Points Application.dataPath at a new temporary copy of the data folder from.</summary>
+		public static string CopyData (string from)
+		{
+			Application.dataPath = Path.Combine (Path.GetTempPath (), "game-data-" + Guid.NewGuid ().ToString ("N"));
+			Copy (from, Application.dataPath);
+			return Application.dataPath;
+		}
+
+		static void Copy (string from, string to)
+		{
+			Directory.CreateDirectory (to);
+			if (!Directory.Exists (from))
+				return;
+			foreach (var file in Directory.GetFiles (from))
+				File.Copy (file, Path.Combine (to, Path.GetFileName (file)));
+			foreach (var dir in Directory.GetDirectories (from))
+				Copy (dir, Path.Combine (to, Path.GetFileName (dir)));
 		}
 
 		/// <summary>One frame of dt seconds: Start, FixedUpdate, physics, Update, coroutines, LateUpdate, Destroy.</summary>

@@ -291,6 +291,7 @@ namespace Quantized.Game.SaveDatas.SavePoint
 
 			foreach (var bg in bgs) {
 				allBgMove.AddLast (bg.datas);
+				savePoint.allBgMove.Add (bg.datas);
 			}
 
 			if (saveToFile) {

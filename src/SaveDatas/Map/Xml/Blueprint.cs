@@ -7,7 +7,7 @@ namespace Quantized.Game.SaveDatas.Map.Xml
 {
 	public class Blueprint
 	{
-		[XmlAttribute ("type")]
+		[XmlElement ("type")]
 		public Type? type;
 		[XmlElement (typeof(string))]
 		public List<string> names;

@@ -65,7 +65,21 @@ namespace Quantized.Game.SaveDatas.SavePoint.Xml
 
 		public void LoadFromXml()
 		{		
+			SaveCode<SavePoint> saveXml = new SaveCode<SavePoint> (DATA_MAP);
+			if (!saveXml.Load ())
+				return;
 
+			coinsCollected = saveXml.document.coinsCollected;
+			levelName = saveXml.document.levelName;
+			grenadeCurrentThrow = saveXml.document.grenadeCurrentThrow;
+			toPosition = saveXml.document.toPosition;
+			cameraToPosition = saveXml.document.cameraToPosition;
+			teleportName = saveXml.document.teleportName;
+			moveLimitZone = saveXml.document.moveLimitZone;
+			allBgMove = saveXml.document.allBgMove;
+			guyData = saveXml.document.guyData;
+			currentWeaponsCollected = saveXml.document.currentWeaponsCollected;
+			currentBlueprintCollected = saveXml.document.currentBlueprintCollected;
 		}
 	}
 }
