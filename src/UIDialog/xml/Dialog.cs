@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Quantized.Game.UIDialog.xml {
         public class Dialog {
-                [XmlAttribute ("id")]public DialogIDs? id;
+                [XmlElement ("id")]public DialogIDs? id;
                 [XmlElement ("lang")]public List<Lang> langs;
         }
 }

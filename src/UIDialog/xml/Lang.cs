@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 namespace Quantized.Game.UIDialog.xml {
         public class Lang {
-                [XmlAttribute ("language")]public SystemLanguage? lang;
+                [XmlElement ("language")]public SystemLanguage? lang;
                 [XmlText] public string txt;
         }
 }

@@ -19,7 +19,7 @@ namespace Quantized.Game.Gui.Multiplayer.ModeOptions.XML
 		[XmlAttribute("bestOff")]
 		public int bestOff;
 		
-		[XmlAttribute("type")]
+		[XmlElement("type")]
 		public MatchTypes? type;
 		
 		public static readonly string PROP_NAME_GRENADE = "grenade";

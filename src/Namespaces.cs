@@ -1,0 +1,2 @@
+namespace UToolkit { }
+namespace Quantized.Game.Inputs { }

@@ -1,0 +1,8 @@
+namespace Quantized.Game.Tasks
+{
+	public enum MatchTypes
+	{
+		deathmatch,
+		teamDeathmatch,
+	}
+}

@@ -1,0 +1,6 @@
+namespace Quantized.Game.UIDialog {
+        public enum DialogIDs {
+                empty,
+                welcome,
+        }
+}

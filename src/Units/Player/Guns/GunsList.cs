@@ -1,0 +1,8 @@
+namespace Quantized.Game.Units.Player.Guns
+{
+    public enum GunsList
+    {
+        heavy,
+        uzi,
+    }
+}
