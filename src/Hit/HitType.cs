@@ -1,0 +1,11 @@
+namespace Quantized.Game.Hit
+{
+    public enum HitType
+    {
+        Normal,
+        Fire,
+        Deathtouch,
+        Crush,
+        Explosion
+    }
+}
