@@ -93,7 +93,7 @@ public class DialogTests : EngineTest
 	public void ALongTextIsBrokenToTheBoxWidthAndItsTopLineDroppedWhenFull ()
 	{
 		// 14 px font: a character is 7 px wide, a line 14 px high; the box allows 10 px more.
-		MakeBox (100f, 30f);
+		MakeBox (150f, 30f);
 		Queue (Say (DialogIDs.welcome, 5f));
 		RunUntil (4f);
 
@@ -101,11 +101,11 @@ public class DialogTests : EngineTest
 			string[] lines = seen.Split ('\n');
 			Assert.True (lines.Length <= 3, seen);
 			foreach (string line in lines)
-				Assert.True (line.Length * 7 - 10 <= 100, line);
+				Assert.True (line.TrimEnd (' ').Length * 7 - 10 <= 150, line);
 		}
-		Assert.Contains ("Welcome! Find \nthe blueprints \n", shown);
-		Assert.Contains ("the blueprints \na", shown);
-		Assert.Equal ("and get out \nalive.", text.text);
+		Assert.Contains ("Welcome! Find the \nblueprints and get out \n", shown);
+		Assert.Contains ("blueprints and get out \na", shown);
+		Assert.Equal ("blueprints and get out \nalive.", text.text);
 	}
 
 	[Fact]

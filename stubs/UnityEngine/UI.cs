@@ -34,14 +34,15 @@ namespace UnityEngine.UI
 		}
 	}
 
-	/// <summary>Plain metrics: a character is half the font size wide, a line the font size high.</summary>
+	/// <summary>Plain metrics: a character is half the font size wide, a line the font size high; spaces
+	/// ending a line hang past its width, as when text wraps.</summary>
 	public class TextGenerator
 	{
 		public float GetPreferredWidth (string str, TextGenerationSettings settings)
 		{
 			int widest = 0;
 			foreach (var line in str.Split ('\n'))
-				widest = Math.Max (widest, line.Length);
+				widest = Math.Max (widest, line.TrimEnd (' ').Length);
 			return widest * settings.fontSize * 0.5f * settings.scaleFactor;
 		}
 
