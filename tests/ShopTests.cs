@@ -27,7 +27,7 @@ public class ShopTests : EngineTest
 	public void FreshStartWritesTheDefaultAndTheNextLoadReadsIt ()
 	{
 		Assert.False (File.Exists (shopFile));
-		StartShop ();
+		var shop = StartShop ();
 		Assert.True (File.Exists (shopFile));
 		Assert.DoesNotContain ("<shop", File.ReadAllText (shopFile));
 
@@ -35,6 +35,11 @@ public class ShopTests : EngineTest
 		Assert.True (saved.Load ());
 		Assert.Equal (0, saved.document.allCoins);
 		Assert.Equal (new[] { "heavy", "uzi" }, saved.document.weapons.guns.ConvertAll (x => x.name));
+		// The default owns no furnishings or schemas.
+		Assert.False (shop.IsFurnishing ("sofa"));
+		Assert.False (shop.IsFurnishingAdded ("sofa"));
+		Assert.False (shop.IsShemaAdded (new ShemaUnit { type = BlueprintType.zigZag }));
+		Assert.Null (shop.FindFurnishingUnit ("sofa", new GameObject ("sofaModel")));
 	}
 
 	[Fact]
@@ -67,16 +72,6 @@ public class ShopTests : EngineTest
 		var original = new GameObject ("sofaModel");
 		Assert.Equal ("[sofaModel]", shop.FindFurnishingUnit ("sofa", original).name);
 		Assert.Null (shop.FindFurnishingUnit ("bed", original));
-	}
-
-	[Fact]
-	public void DefaultShopOwnsNoFurnishingsOrSchemas ()
-	{
-		var shop = StartShop ();
-		Assert.False (shop.IsFurnishing ("sofa"));
-		Assert.False (shop.IsFurnishingAdded ("sofa"));
-		Assert.False (shop.IsShemaAdded (new ShemaUnit { type = BlueprintType.zigZag }));
-		Assert.Null (shop.FindFurnishingUnit ("sofa", new GameObject ("sofaModel")));
 	}
 
 	[Fact]
