@@ -12,6 +12,8 @@ static class Program
 	{
 		string data = Engine.CopyData (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Data"));
 		try {
+			Scene ("Shop and modes", ShopExample.Run);
+			Scene ("Dialog box", DialogExample.Run);
 			Scene ("Blueprints", BlueprintExample.Run);
 			Scene ("Checkpoint", CheckpointExample.Run);
 		} finally {
