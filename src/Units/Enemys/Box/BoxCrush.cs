@@ -91,8 +91,12 @@ namespace Quantized.Game.Units.Enemys.Box
 
             Vector2 center = (Vector2)tme.position + boxCollider.offset;
             Vector2 half = boxCollider.size * 0.5f;
-            Vector2 min = new Vector2(center.x - half.x + Mathf.Min(offset.x, 0.0f), center.y - half.y + Mathf.Min(offset.y, 0.0f) - GROUND_SKIN);
-            Vector2 max = new Vector2(center.x + half.x + Mathf.Max(offset.x, 0.0f), center.y - half.y);
+            // pas pod spodem boxa przesunięty o ruch (w górę nie sięga)
+            Vector2 bottomMin = new Vector2(center.x - half.x, center.y - half.y - GROUND_SKIN);
+            Vector2 bottomMax = new Vector2(center.x + half.x, center.y - half.y);
+            Vector2 move = new Vector2(offset.x, offset.y < 0.0f ? offset.y : 0.0f);
+            Vector2 min = Vector2.Min(bottomMin, bottomMin + move);
+            Vector2 max = Vector2.Max(bottomMax, bottomMax + move);
 
             foreach (Collider2D c in Physics2D.OverlapAreaAll(min, max, mask))
             {
