@@ -14,6 +14,7 @@ static class Program
 		try {
 			Scene ("Shop and modes", ShopExample.Run);
 			Scene ("Dialog box", DialogExample.Run);
+			Scene ("Units, enemies and boxes", UnitsExample.Run);
 			Scene ("Blueprints", BlueprintExample.Run);
 			Scene ("Checkpoint", CheckpointExample.Run);
 		} finally {
