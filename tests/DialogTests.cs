@@ -68,7 +68,7 @@ public class DialogTests : EngineTest
 		first.imgsSkipCount = 1;
 		Queue (first, Say (DialogIDs.welcome));
 		var faces = new HashSet<Sprite> ();
-		while (text.text != "Hot Guns !") {
+		while (text.text != "Ready!") {
 			Step ();
 			faces.Add (face.sprite);
 		}
@@ -120,7 +120,7 @@ public class DialogTests : EngineTest
 		float typedAfter = Time.time - queued;
 		Assert.InRange (typedAfter, 0.5f + 0.3f, 0.5f + 0.45f);
 		RunUntil (Time.time + 1f);
-		Assert.Contains ("Hot Guns !", shown);
+		Assert.Contains ("Ready!", shown);
 	}
 
 	[Fact]
