@@ -12,6 +12,7 @@ static class Program
 	{
 		string data = Engine.CopyData (Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Data"));
 		try {
+			Scene ("Behaviour-tree AI", AiExample.Run);
 			Scene ("Shop and modes", ShopExample.Run);
 			Scene ("Dialog box", DialogExample.Run);
 			Scene ("Units, enemies and boxes", UnitsExample.Run);
