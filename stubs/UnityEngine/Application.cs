@@ -9,7 +9,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get { return (float)Engine.now; } }
-		public static float deltaTime { get; internal set; }
 		public static float timeScale = 1f;
 		public static int frameCount { get; internal set; }
 	}

@@ -37,7 +37,6 @@ namespace UnityEngine
 			destroyQueue.Clear ();
 			now = 0;
 			Time.frameCount = 0;
-			Time.deltaTime = 0f;
 			Time.timeScale = 1f;
 			GUI.click = null;
 			GUI.drawn.Clear ();
@@ -69,7 +68,6 @@ namespace UnityEngine
 		public static void Step (float dt = 0.02f)
 		{
 			now += dt;
-			Time.deltaTime = dt;
 			Time.frameCount++;
 			CallStarts ();
 			Broadcast ("FixedUpdate");
@@ -321,13 +319,9 @@ namespace UnityEngine
 		{
 			var go = new GameObject (src.name) { layer = src.layer, tag = src.tag };
 			go.SetActiveSilent (src.activeSelf);
+			go.transform.SetParent (parent);
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localRotation = src.transform.localRotation;
-			if (parent != null) {
-				go.transform.SetParent (parent);
-				go.transform.localPosition = src.transform.localPosition;
-				go.transform.localRotation = src.transform.localRotation;
-			}
 			map [src] = go;
 			map [src.transform] = go.transform;
 			foreach (var c in src.components) {

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static Vector2 up { get { return new Vector2 (0f, 1f); } }
 		public static Vector2 down { get { return new Vector2 (0f, -1f); } }
 		public static Vector2 right { get { return new Vector2 (1f, 0f); } }
-		public static Vector2 left { get { return new Vector2 (-1f, 0f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
 
@@ -77,9 +76,7 @@ namespace UnityEngine
 		}
 
 		public static Vector3 zero { get { return new Vector3 (0f, 0f, 0f); } }
-		public static Vector3 one { get { return new Vector3 (1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3 (0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3 (0f, -1f, 0f); } }
 		public static Vector3 right { get { return new Vector3 (1f, 0f, 0f); } }
 
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }

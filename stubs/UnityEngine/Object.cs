@@ -270,11 +270,6 @@ namespace UnityEngine
 			rotation = rot;
 		}
 
-		public Transform GetChild (int index)
-		{
-			return children [index];
-		}
-
 		/// <summary>A direct child by name, or a path of names joined by '/'.</summary>
 		public Transform FindChild (string name)
 		{

@@ -32,7 +32,6 @@ namespace UnityEngine
 		public void SetFloat (string name, float value) { values [name] = value; }
 		public float GetFloat (string name) { object v; return values.TryGetValue (name, out v) ? (float)v : 0f; }
 		public void SetColor (string name, Color value) { values [name] = value; }
-		public Color GetColor (string name) { object v; return values.TryGetValue (name, out v) ? (Color)v : default(Color); }
 	}
 
 	public class Renderer : Component

@@ -17,7 +17,6 @@ namespace UnityEngine.UI
 	{
 		public int fontSize;
 		public float scaleFactor;
-		public Vector2 generationExtents;
 	}
 
 	public class Text : MonoBehaviour
@@ -30,7 +29,7 @@ namespace UnityEngine.UI
 
 		public TextGenerationSettings GetGenerationSettings (Vector2 extents)
 		{
-			return new TextGenerationSettings { fontSize = fontSize, scaleFactor = 1f, generationExtents = extents };
+			return new TextGenerationSettings { fontSize = fontSize, scaleFactor = 1f };
 		}
 	}
 
