@@ -3,7 +3,7 @@ using UnityEngine;
 using Quantized.Game.Behavior;
 
 /// <summary>
-/// One behaviour-tree AI: untilFalse around an action that answers false, false, then true.
+/// One behaviour-tree AI: untilFalse around an action that answers true, true, then false.
 /// </summary>
 static class AiExample
 {
@@ -14,8 +14,8 @@ static class AiExample
 		public bool Step ()
 		{
 			calls++;
-			Console.WriteLine ("  Walker.Step call " + calls + " answers " + (calls % 3 == 0));
-			return calls % 3 == 0;
+			Console.WriteLine ("  Walker.Step call " + calls + " answers " + (calls % 3 != 0));
+			return calls % 3 != 0;
 		}
 	}
 

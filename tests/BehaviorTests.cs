@@ -9,8 +9,8 @@ public class BehaviorTests : EngineTest
 	public class Walker : MonoBehaviour
 	{
 		public int calls;
-		// false, false, true, then again
-		public bool Step () { calls++; return calls % 3 == 0; }
+		// true, true, false, then again
+		public bool Step () { calls++; return calls % 3 != 0; }
 		public bool Jump (int height) { return true; }
 		public int Count () { return calls; }
 		public bool ready { get { return true; } }
@@ -34,12 +34,12 @@ public class BehaviorTests : EngineTest
 	}
 
 	[Fact]
-	public void UntilFalseRepeatsTheActionUntilTrueThenTheTreeStartsOver ()
+	public void UntilFalseRepeatsTheActionUntilFalseThenTheTreeStartsOver ()
 	{
 		var walker = MakeAi ("<ai><untilFalse><action component='Walker' action='Step'/></untilFalse></ai>").GetComponent<Walker> ();
 		for (int i = 0; i < 4; i++)
 			Engine.Step ();
-		// one call a frame; the fourth frame hands the true up to the root
+		// one call a frame; the fourth frame hands the finish up to the root
 		Assert.Equal (3, walker.calls);
 		Engine.Step ();
 		Assert.Equal (4, walker.calls);

@@ -76,6 +76,17 @@ public class UnitTests : EngineTest
 	}
 
 	[Fact]
+	public void GuyStandsOnTheSecondSegmentOfAThreePointEdge ()
+	{
+		var edge = new GameObject ("edge") { layer = GROUND }.AddComponent<EdgeCollider2D> ();
+		edge.points = new[] { new Vector2 (-5f, 0f), Vector2.zero, new Vector2 (5f, 0f) };
+		Guy guy = Make.Guy (new Vector2 (2f, 1f));
+		Engine.Run (1.5f);
+		Assert.True (guy.IsGrounded);
+		Assert.InRange (guy.transform.position.y, -0.01f, 0.01f);
+	}
+
+	[Fact]
 	public void BeltCarriesGuyByBeltSpeedAndPushesBodiesInItsArea ()
 	{
 		BeltElevator belt = Make.Unit<BeltElevator> (new Vector2 (0f, -0.5f), new Vector2 (20f, 1f), -1f, GROUND);

@@ -337,7 +337,7 @@ namespace Quantized.Game.Unit {
                         Vector2[] points = groundEdge.points;
                         Vector2 position;
                         position = groundEdge.transform.position;
-                        for (int i = 0, e = points.Length; i < e; i += 2) {
+                        for (int i = 0, e = points.Length - 1; i < e; i++) {
                             if (Utils.IsPointOnLine(currentHitPoint, position + points[i], position + points[i + 1], 0.05f)) {
                                 direction = (points[i] - points[i + 1]).normalized;
                                 if (direction.x < 0)//na krawędzi

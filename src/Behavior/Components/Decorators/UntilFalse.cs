@@ -62,12 +62,12 @@ namespace Quantized.Game.Behavior.Components.Decorators
 
 
 		/// <summary>
-		/// Returning the child asks for it to run again, so any result other than true repeats it,
-		/// including null (no result yet); only true finishes, with true.
+		/// Returning the child asks for it to run again, so any result other than false repeats it,
+		/// including null (no result yet); only false finishes, with true.
 		/// </summary>
 		public override ReturnResult BehaveResult( ReturnResult lastResult )
 		{
-			if( lastResult.result != null && lastResult.result.Value )
+			if( lastResult.result != null && !lastResult.result.Value )
 			{
 				return new ReturnResult( null, true );
 			}

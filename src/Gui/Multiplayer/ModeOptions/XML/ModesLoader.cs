@@ -47,10 +47,9 @@ namespace Quantized.Game.Gui.Multiplayer.ModeOptions.XML
 		public static Modesdoc Load() {
 			XmlSerializer serializer = new XmlSerializer(typeof(Modesdoc));
 			try {
-				TextReader stream = new StreamReader(Utils.streamAssets + DATA_MODE, false);
-				var modes = serializer.Deserialize(stream) as Modesdoc;
-				stream.Close();
-				return modes;
+				using (TextReader stream = new StreamReader(Utils.streamAssets + DATA_MODE, false)) {
+					return serializer.Deserialize(stream) as Modesdoc;
+				}
 			} catch(Exception) {
 			}
 			return null;
