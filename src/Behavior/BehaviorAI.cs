@@ -33,14 +33,14 @@ namespace Quantized.Game.Behavior {
 		/// <summary>
 		/// isAction defaults to false here.
 		/// </summary>
-		public ReturnResult(BComponent cNect,bool? result) {
-			componentNext = cNect;
+		public ReturnResult(BComponent componentNext,bool? result) {
+			this.componentNext = componentNext;
 			this.result = result;
 			isAction = false;
 		}
 
-		public ReturnResult(BComponent cNect,bool? result,bool isAction) {
-			componentNext = cNect;
+		public ReturnResult(BComponent componentNext,bool? result,bool isAction) {
+			this.componentNext = componentNext;
 			this.result = result;
 			this.isAction = isAction;
 		}

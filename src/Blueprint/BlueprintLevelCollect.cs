@@ -5,10 +5,10 @@ namespace Quantized.Game.Blueprint
 {
 	public class BlueprintLevelCollect : MonoBehaviour
 	{
-		public void OnActiveBlueprintPart(Quantized.Game.SaveDatas.Map.Xml.Blueprint blueprits){
+		public void OnActiveBlueprintPart(Quantized.Game.SaveDatas.Map.Xml.Blueprint blueprint){
 			
 			var count = 0;
-			foreach (var item in blueprits.names) {
+			foreach (var item in blueprint.names) {
 				var obj = transform.FindChild (item);
 				if (obj != null) {
 					count++;

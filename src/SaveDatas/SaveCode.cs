@@ -64,13 +64,13 @@ namespace Quantized.Game.SaveDatas
 		{
 			// The XML is built in memory first, so a serialization failure returns false before
 			// the file on disk is opened and truncated.
-			MemoryStream ramMss = new MemoryStream ();
-			using (ramMss) {
+			MemoryStream xmlStream = new MemoryStream ();
+			using (xmlStream) {
 				try {
-					xmlDocument.Serialize (ramMss, _document);
-					ramMss.Flush ();
+					xmlDocument.Serialize (xmlStream, _document);
+					xmlStream.Flush ();
 					// MemoryStream.ToArray still works after Close, which Encrypt relies on.
-					ramMss.Close ();
+					xmlStream.Close ();
 				} catch (Exception) {
 					return false;
 				} 
@@ -78,7 +78,7 @@ namespace Quantized.Game.SaveDatas
 
 			try {
 				using (TextWriter dataFile = new StreamWriter (dataLocation)) {
-					dataFile.Write (Encrypt (ramMss));
+					dataFile.Write (Encrypt (xmlStream));
 					dataFile.Close ();
 				}
 			} catch (Exception) {

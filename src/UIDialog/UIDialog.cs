@@ -71,13 +71,13 @@ namespace Quantized.Game.UIDialog {
                 }
 
                 string Find (DialogIDs id) {
-                        xml.Dialog sitems = texts.dialogs.Find (x => x.id == id);
-                        if (sitems != null) {
-                                xml.Lang item = sitems.langs.Find (y => y.lang == Application.systemLanguage);
+                        xml.Dialog dialog = texts.dialogs.Find (x => x.id == id);
+                        if (dialog != null) {
+                                xml.Lang item = dialog.langs.Find (y => y.lang == Application.systemLanguage);
                                 if (item != null) {
                                         return item.txt;
                                 }
-                                return sitems.langs.Find (y => y.lang == SystemLanguage.English).txt;
+                                return dialog.langs.Find (y => y.lang == SystemLanguage.English).txt;
                         }
                         return null;
                 }
@@ -128,10 +128,10 @@ namespace Quantized.Game.UIDialog {
 
                 protected IEnumerator<bool> StWriteTxt () {
                         TextGenerator tg = new TextGenerator ();
-                        DialogText tmpCurDitTxt = (txts.First.Value);
+                        DialogText dialogText = (txts.First.Value);
                         txts.RemoveFirst ();
 
-                        string findText = Find (tmpCurDitTxt.txtID);
+                        string findText = Find (dialogText.txtID);
                         if (findText == null) {
                                 // Coś nie pykło
                                 state.SetStorage ("time", 0.5f);
@@ -143,7 +143,7 @@ namespace Quantized.Game.UIDialog {
                         bool isTryDeleteLine = false;
 
                         txt.text = string.Empty;
-                        img.sprite = tmpCurDitTxt.img;
+                        img.sprite = dialogText.img;
                         state.SetState (StIdle);
 
                         float timeWrite = timeOutputChar + Time.time + 0.25f;
@@ -159,7 +159,7 @@ namespace Quantized.Game.UIDialog {
                                         char c = chars2Print.First.Value;//aktualny znak
                                         chars2Print.RemoveFirst ();
 
-                                        img.sprite = tmpCurDitTxt.currentImg;
+                                        img.sprite = dialogText.currentImg;
                                         txt.text += c;
 
                                         Vector2 textBoxRectSize = txt.rectTransform.rect.size;
@@ -171,13 +171,13 @@ namespace Quantized.Game.UIDialog {
                                         }
                                 }
                                 if (chars2Print.Count < 1) {
-                                        state.SetStorage ("time", tmpCurDitTxt.waitTime);
+                                        state.SetStorage ("time", dialogText.waitTime);
                                         state.SetState (StWaitToRead);
                                         break;
                                 }
                                 yield return true;
                         }
-                        img.sprite = tmpCurDitTxt.img;
+                        img.sprite = dialogText.img;
                 }
 
                 protected IEnumerator<bool> StWaitToRead () {

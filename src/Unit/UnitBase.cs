@@ -360,15 +360,15 @@ namespace Quantized.Game.Unit {
                     bool isResult = false;
                     int tmpMask = (LayersManager.LAYER_MASK_GROUND | LayersManager.LAYER_MASK_UNITS | LayersManager.LAYER_MASK_GROUND_NO_EDGE);
 
-                    Collider2D[] f = Physics2D.OverlapPointAll(position + Vector2.up * 0.5f, tmpMask);
+                    Collider2D[] inside = Physics2D.OverlapPointAll(position + Vector2.up * 0.5f, tmpMask);
                     RaycastHit2D[] hits = Physics2D.RaycastAll(position, direction, distance, tmpMask);
 
                     hit = new RaycastHit2D();
 
                     foreach (RaycastHit2D curHit in hits) {
                         hit = curHit;
-                        foreach (Collider2D g in f) {
-                            if (curHit.collider == g) {
+                        foreach (Collider2D insideCollider in inside) {
+                            if (curHit.collider == insideCollider) {
                                 hit = new RaycastHit2D();
                             }
                         }
@@ -437,10 +437,10 @@ namespace Quantized.Game.Unit {
                 /// pokazanie efektu eksplozji natychmiast
                 /// </summary>
                 protected void ShowDieInstant(HitDie hit) {
-                    GameObject gameObject = Instantiate(hit.exploObject, hit.position, hit.rotation) as GameObject;
-                    if (gameObject != null) {
-                        CheckThrowSite(gameObject.transform, hit);
-                        Destroy(gameObject, hit.time);
+                    GameObject currentDie = Instantiate(hit.exploObject, hit.position, hit.rotation) as GameObject;
+                    if (currentDie != null) {
+                        CheckThrowSite(currentDie.transform, hit);
+                        Destroy(currentDie, hit.time);
                     }
                 }
 

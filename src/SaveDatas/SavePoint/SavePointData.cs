@@ -45,11 +45,11 @@ namespace Quantized.Game.SaveDatas.SavePoint
 				_currentBlueprintCollected = value;
 				if (_currentBlueprintCollected != null) {
 
-					List<BlueCollections> tomp = new List<BlueCollections> ();
+					List<BlueCollections> collections = new List<BlueCollections> ();
 					foreach (var item in _currentBlueprintCollected) {
-						tomp.Add (new BlueCollections (item));
+						collections.Add (new BlueCollections (item));
 					}
-					savePoint.currentBlueprintCollected = tomp;
+					savePoint.currentBlueprintCollected = collections;
 				}
 			}
 		}

@@ -122,15 +122,15 @@ namespace Quantized.Game.SaveDatas.Shop
 
 		public bool IsCheckGun (string name)
 		{
-			Gun b = shop.document.weapons.guns.Find (x => x.name == name);
-			return b != null;
+			Gun gun = shop.document.weapons.guns.Find (x => x.name == name);
+			return gun != null;
 		}
 
 		public void SaveCollectedsGuns (string name)
 		{
 			// Adds by name only when absent, so repeated calls keep one entry.
-			Gun b = shop.document.weapons.guns.Find (x => x.name == name);
-			if (b == null) {
+			Gun gun = shop.document.weapons.guns.Find (x => x.name == name);
+			if (gun == null) {
 				shop.document.weapons.guns.Add (Gun.MakeNewGun (name));
 			}
 		}

@@ -87,10 +87,10 @@ namespace Quantized.Game.Units.Enemys.Box
                 if (hit.unit == null)
                     yield break;
 
-                GameObject gu = PoolManager.Instance.Pull(hit.unit, position + hit.position, Quaternion.identity);
+                GameObject currentHit = PoolManager.Instance.Pull(hit.unit, position + hit.position, Quaternion.identity);
                 yield return new WaitForSeconds(hit.showTime);
-                if (gu != null)
-                    PoolManager.Instance.Push(gu);
+                if (currentHit != null)
+                    PoolManager.Instance.Push(currentHit);
             }
         }
 

@@ -128,22 +128,22 @@ namespace Quantized.Game.Units.Enemys.Box
 
         protected override IEnumerator<bool> StNoGravity()
         {
-            var speed = tme.position;
+            var lastPosition = tme.position;
             while (true)
             {
-                GameObject gmo = CheckGround(tme.position - speed, true);
-                if (gmo != null
-                    && gmo.layer != LayersManager.LAYER_INDEX_GROUND
-                    && gmo.layer != LayersManager.LAYER_INDEX_GROUND_NO_EDGE)
+                GameObject below = CheckGround(tme.position - lastPosition, true);
+                if (below != null
+                    && below.layer != LayersManager.LAYER_INDEX_GROUND
+                    && below.layer != LayersManager.LAYER_INDEX_GROUND_NO_EDGE)
                 {
-                    UnitBase ub = gmo.GetComponent<UnitBase>();
-                    if (ub != null && gmo.layer != LayersManager.LAYER_INDEX_PLAYER)
+                    UnitBase ub = below.GetComponent<UnitBase>();
+                    if (ub != null && below.layer != LayersManager.LAYER_INDEX_PLAYER)
                     {
                         ub.OnInstancKill(new HitMessage().SetHit(HitType.Explosion).SetSpeed(ub.Direction));
                     }
                 }
 
-                speed = tme.position;
+                lastPosition = tme.position;
                 yield return true;
             }
         }
