@@ -46,7 +46,7 @@ namespace Quantized.Game.Behavior {
 		}
 
 		public static implicit operator bool(Behaviors b) {
-			return (object)b != null;
+			return b != null;
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace Quantized.Game.Behavior {
 				groups.Add(t.Name,new GroupComponentMethods(t));
 			}
 
-			var tmpNames = new List<string>(groups.Keys.ToList());
+			var tmpNames = groups.Keys.ToList();
 			// Sorted so componentsNames is alphabetical.
 			tmpNames.Sort();
 			_componentsNames = tmpNames.ToArray();

@@ -11,7 +11,7 @@ namespace Quantized.Game.Blueprint
 		List<BlueprintLevelCollect> levelCollectedAll = new List<BlueprintLevelCollect>();
 
 		public void Start(){
-			var levels = Quantized.Game.Singleton.SingleDontDestroy<MapManager>.instance.allLevelsFinish;
+			var levels = MapManager.instance.allLevelsFinish;
 			Level level = null;
 			BlueprintLevelCollect currentCollect = null;
 

@@ -128,7 +128,7 @@ namespace Quantized.Game.UIDialog {
 
                 protected IEnumerator<bool> StWriteTxt () {
                         TextGenerator tg = new TextGenerator ();
-                        DialogText dialogText = (txts.First.Value);
+                        DialogText dialogText = txts.First.Value;
                         txts.RemoveFirst ();
 
                         string findText = Find (dialogText.txtID);

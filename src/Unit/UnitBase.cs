@@ -332,7 +332,7 @@ namespace Quantized.Game.Unit {
                     Vector2 direction = Vector2.one;
 
                     if (groundBox != null) {
-                        direction = (Vector2) (groundBox.transform.rotation * currentVelocity);
+                        direction = groundBox.transform.rotation * currentVelocity;
                     } else if (groundEdge != null) {
                         Vector2[] points = groundEdge.points;
                         Vector2 position;

@@ -126,7 +126,7 @@ namespace Quantized.Game.SaveDatas.SavePoint
 
 		public SavePointData ()
 		{
-			savePoint = new Quantized.Game.SaveDatas.SavePoint.Xml.SavePoint ();
+			savePoint = new Xml.SavePoint ();
 		}
 
 		/// <summary>
@@ -193,8 +193,8 @@ namespace Quantized.Game.SaveDatas.SavePoint
 		public static SavePointData MakeCheckpoint (Vector2 toPosition, Vector2 cameraToPosition, string teleportName, string zone, Camera.BgMove[] bgs, int grenadeCurrentThrow, bool saveToFile = false)
 		{		
 
-			if (SingleDontDestroy<SavePointData>.instance != null) {
-				SingleDontDestroy<SavePointData>.instance.DestroySingleton ();
+			if (instance != null) {
+				instance.DestroySingleton ();
 			}
 
 			GameObject go = new GameObject (string.Format (SAVE_POINT_DATA_NAME, Fx.FxLoaderView.currentLevelName));

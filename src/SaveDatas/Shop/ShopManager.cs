@@ -189,7 +189,7 @@ namespace Quantized.Game.SaveDatas.Shop
 		public bool IsGunAdded (GunsList gun)
 		{			
 			string gunName = Gun.GunNameById((int)gun);
-			Gun result = SingleDontDestroy<ShopManager>.instance.allGuns.Find (x => x.name == gunName);
+			Gun result = instance.allGuns.Find (x => x.name == gunName);
 			return result != null;
 		}
 

@@ -2,8 +2,7 @@ using Quantized.Game.Unit;
 using UnityEngine;
 
 namespace Quantized.Game.Units.Belt {
-        using BUnitBase = UnitBase;
-        public class BeltElevator : BUnitBase {
+        public class BeltElevator : UnitBase {
 
                 static readonly private float FORCE_RATIO = 0.15f;
 

@@ -42,9 +42,7 @@ namespace Quantized.Game.Units.Enemys
             {
                 if (!isDontUseFlash && hitMaterials.Length > 0)
                 {
-                    int i = 0;
-                    int max = hitMaterials.Length;
-                    for (i = 0; i < max; i++)
+                    for (int i = 0; i < hitMaterials.Length; i++)
                     {
                         hitMaterials[i].SetFloat("_SelfIllum", value ? SHADER_SELFILUM_ON : SHADER_SELFILUM_OFF);
                         hitMaterials[i].SetFloat("_FlashAmount", value ? SHADER_FLASHAMOUNT_ON : SHADER_FLASHAMOUNT_OFF);
@@ -98,8 +96,7 @@ namespace Quantized.Game.Units.Enemys
             TakeMaterial(this.transform, allMaterials);
             FindMaterial(this.transform, allMaterials);
 
-            const int _count = 0;
-            if (allMaterials.Count > _count)
+            if (allMaterials.Count > 0)
             {
                 hitMaterials = new Material[allMaterials.Count];
                 int i = 0;

@@ -37,8 +37,7 @@ namespace Quantized.Game.SaveDatas.Map.Xml
 		}
 
 		public bool IsContains(string name){
-			var sc = names.Exists (x => x == name);
-			return sc;
+			return names.Exists (x => x == name);
 		}
 
 		public enum Type

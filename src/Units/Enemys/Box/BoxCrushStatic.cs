@@ -223,8 +223,7 @@ namespace Quantized.Game.Units.Enemys.Box
 
         public void FixedUpdate()
         {
-            LinkedList<CatchUnit> _catchList = catchUnit;
-            foreach (CatchUnit cu in _catchList)
+            foreach (CatchUnit cu in catchUnit)
             {
                 if (IsUnitCrashZone(cu.unit))
                 {
