@@ -57,10 +57,10 @@ namespace Quantized.Game.Units.Enemys.Box
             {
                 if (unit != null)
                 {
-                    Vector2 _speed = offsetPosition.normalized * (position - currentPosition).magnitude;
-                    Vector2 _min = position - (colliArea.size * 0.5f);
-                    Vector2 _max = position + (colliArea.size * 0.5f);
-                    isActive = Utils.IsPointInRectangle(_min, _max, _speed + currentPosition);
+                    Vector2 speed = offsetPosition.normalized * (position - currentPosition).magnitude;
+                    Vector2 min = position - (colliArea.size * 0.5f);
+                    Vector2 max = position + (colliArea.size * 0.5f);
+                    isActive = Utils.IsPointInRectangle(min, max, speed + currentPosition);
                 }
             }
 
@@ -167,14 +167,14 @@ namespace Quantized.Game.Units.Enemys.Box
 
         public void OnDrawGizmos()
         {
-            Vector2 _center = (Vector2)transform.position + colliArea.offset;
+            Vector2 center = (Vector2)transform.position + colliArea.offset;
             Gizmos.color = Color.red;
-            Gizmos.DrawWireCube(_center, colliArea.size);
+            Gizmos.DrawWireCube(center, colliArea.size);
 
             if (secondCrashTarget == null)
                 return;
 
-            Vector2 _pos = Vector2.zero;
+            Vector2 pos = Vector2.zero;
             BoxCollider2D b2dCollider = null;
             foreach (CrashZone c in secondCrashTarget)
             {
@@ -191,12 +191,12 @@ namespace Quantized.Game.Units.Enemys.Box
                     }
                 }
 
-                _pos = (Vector2)c.unit.position + c.colliArea.offset;
+                pos = (Vector2)c.unit.position + c.colliArea.offset;
                 Gizmos.color = Color.blue;
-                Gizmos.DrawWireCube(_pos, c.colliArea.size);
+                Gizmos.DrawWireCube(pos, c.colliArea.size);
 
                 Gizmos.color = Color.red;
-                Gizmos.DrawLine(_center, _pos);
+                Gizmos.DrawLine(center, pos);
             }
         }
 
